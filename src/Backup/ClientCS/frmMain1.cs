@@ -45,6 +45,12 @@ namespace TalraVia
 			this.BTService = BTService;
 		}
 
+		[STAThread]
+		static void Main()
+		{
+			Application.Run(new frmMain(new BugTrackingWse()));
+		}
+
 		private void frmMain_Load(object sender, System.EventArgs e)
 		{
 			CtlIssueFormNew.BTService = BTService;
