@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -102,6 +103,47 @@ public class frmMainTests
 			Assert.True(BTService.GetIssueByNum(Number).IsReadOnly);
 			Assert.False(Get<Button>(Main, "btnSaveExisting").Enabled);
 			Assert.False(Input(Form, "Description").Enabled);
+		}
+	}
+
+	[Fact]
+	public void QuickReportsListRunAndOpenAnIssueFromARow()
+	{
+		BugTrackingWse BTService = new BugTrackingWse();
+		int[] Numbers = new int[2];
+		for( int i=0; i<2; i++ )
+		{
+			BugTrackingIssue Issue = BTService.GetNewIssue();
+			Issue.Fields[2].Value = i==0 ? "Open" : "Closed";
+			Numbers[i] = BTService.SaveIssue(Issue).IssueNumber;
+		}
+
+		using (frmMain Main = Open())
+		{
+			TabControl Tabs = Get<TabControl>(Main, "TabControl1");
+			ComboBox Reports = Get<ComboBox>(Main, "cboReports");
+			DataGrid Grid = Get<DataGrid>(Main, "dgrReport");
+			Tabs.SelectedIndex = 2;
+			Assert.Equal(new[] {"Open issues", "All issues"}, Reports.Items.Cast<ListBoxItem>().Select(Item => Item.Text));
+
+			Reports.SelectedIndex = 0;
+			Assert.Equal("Issues whose status is not Closed", Get<Label>(Main, "lblRepDescription").Text);
+			DataTable Open = (DataTable)Grid.DataSource;
+			Assert.All(Open.Rows.Cast<DataRow>(), Row => Assert.Equal("Open", Row["Status"]));
+			Assert.Equal(new[] {Numbers[0]}, Open.Rows.Cast<DataRow>().Select(Row => (int)Row["Issue Number"]).Intersect(Numbers));
+
+			Reports.SelectedIndex = 1;
+			DataTable All = (DataTable)Grid.DataSource;
+			int Closed = All.Rows.IndexOf(All.Rows.Cast<DataRow>().Single(Row => (int)Row["Issue Number"] == Numbers[1]));
+			Assert.Equal(Numbers, All.Rows.Cast<DataRow>().Select(Row => (int)Row["Issue Number"]).Intersect(Numbers));
+
+			Grid.CurrentRowIndex = Closed;
+			typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Grid, new object[] {EventArgs.Empty});
+			Assert.Equal(1, Tabs.SelectedIndex);
+			Assert.Equal(Numbers[1].ToString(), Get<TextBox>(Main, "txtIssueNum").Text);
+
+			Tabs.SelectedIndex = 2;
+			Assert.Equal(2, Reports.Items.Count);
 		}
 	}
 }

@@ -39,19 +39,34 @@ public class BugTracking
 		{
 			if (Issue.IssueNumber == 0)
 				Issue.IssueNumber = Issues.Count + 1;
-			Issue.IsReadOnly = Status(Issue) == "Closed";
+			Issue.IsReadOnly = Value(Issue, "Status") == "Closed";
 			return Issues[Issue.IssueNumber] = Issue;
 		}
 	}
 
 	[OperationContract]
-	public QuickReport[] GetQuickReportsList() => new QuickReport[0];
+	public QuickReport[] GetQuickReportsList() => new[] {
+		new QuickReport { ID = 1, Name = "Open issues", Description = "Issues whose status is not Closed" },
+		new QuickReport { ID = 2, Name = "All issues", Description = "Every issue logged" } };
 
 	[OperationContract]
 	[return: XmlElement("ExecuteQuickReportResult")]
-	public DataSet ExecuteQuickReport(int ReportID) => new DataSet();
+	public DataSet ExecuteQuickReport(int ReportID)
+	{
+		var Report = new DataTable("Report");
+		Report.Columns.Add("Issue Number", typeof(int));
+		Report.Columns.Add("Title");
+		Report.Columns.Add("Status");
+		lock (Issues)
+			foreach (var Issue in Issues.Values)
+				if (ReportID != 1 || Value(Issue, "Status") != "Closed")
+					Report.Rows.Add(Issue.IssueNumber, Value(Issue, "Title"), Value(Issue, "Status"));
+		var Result = new DataSet();
+		Result.Tables.Add(Report);
+		return Result;
+	}
 
-	static string Status(BugTrackingIssue Issue) => Array.Find(Issue.Fields, Field => Field.Name == "Status")?.Value;
+	static string Value(BugTrackingIssue Issue, string Name) => Array.Find(Issue.Fields, Field => Field.Name == Name)?.Value;
 
 	static IssueField NewField(string Name, string Value, string Position, string FieldType, int LinesNum, params string[] Choices) =>
 		new IssueField { Name = Name, Value = Value, Choices = Choices, Layout = new FieldLayout { Position = Position, FieldType = FieldType, LinesNum = LinesNum } };
