@@ -6,8 +6,8 @@ cd "$(dirname "$0")"
 if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null; then
 	apt-get update && DEBIAN_FRONTEND=noninteractive apt-get install -y mono-devel xvfb xauth
 fi
-dotnet build stubs/BugTracking -c Release
-dotnet build tests
+dotnet build stubs/BugTracking -c Release --disable-build-servers
+dotnet build tests --disable-build-servers
 dotnet stubs/BugTracking/bin/Release/net10.0/BugTracking.dll --urls http://localhost:8080 &
 StubPid=$!
 trap 'kill $StubPid' EXIT
