@@ -142,6 +142,7 @@ public class frmMainTests
 			Assert.Equal(1, Tabs.SelectedIndex);
 			Assert.Equal(Numbers[1].ToString(), Get<TextBox>(Main, "txtIssueNum").Text);
 
+			Reports.SelectedIndex = -1;	// as clearing the list on coming back to the tab does under Windows
 			Tabs.SelectedIndex = 2;
 			Assert.Equal(2, Reports.Items.Count);
 		}

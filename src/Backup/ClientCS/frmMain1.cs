@@ -318,6 +318,8 @@ namespace TalraVia
 
 		private void cboReports_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
+			if( cboReports.SelectedIndex<0 )
+				return;
 			lblRepDescription.Text = RepList[cboReports.SelectedIndex].Description;
 			dgrReport.DataSource = BTService.ExecuteQuickReport(RepList[cboReports.SelectedIndex].ID).Tables[0];
 		}
