@@ -301,12 +301,8 @@ namespace TalraVia
 		{
 			cboReports.Items.Clear();
 			RepList = BTService.GetQuickReportsList();
-			ListBoxItem ListItem;
 			foreach( QuickReport QRep in RepList )
-			{
-				ListItem = new ListBoxItem(QRep.Name, QRep.ID.ToString());
-				cboReports.Items.Add(ListItem);
-			}
+				cboReports.Items.Add(new ListBoxItem(QRep.Name, QRep.ID.ToString()));
 		}
 
 		private void btnSaveNew_Click(object sender, System.EventArgs e)
